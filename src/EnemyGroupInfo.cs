@@ -1,0 +1,5 @@
+public class EnemyGroupInfo
+{
+    public int count;
+    public int maxHP;
+}

@@ -59,6 +59,7 @@ public class Bullet : MonoBehaviour
             {
                 enemy.AddDamage(atk);
                 GM.Instance.PlayHitEnemtClip();
+                GM.Instance.ballHitEffectPool.Allocate().transform.position = transform.position;
             }
             // Any hit recycles the bullet, even one on a collider without an Enemy.
             GM.Instance.bulletPool.Recycle(this);

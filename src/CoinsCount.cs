@@ -15,14 +15,15 @@ public class CoinsCount : MonoBehaviour
     }
 
     /// <summary>
-    /// Calls made while the animation is running are ignored until UpdateCoinsText clears the flag.
+    /// Every call keeps its value; while the animation runs it is not restarted, and
+    /// UpdateCoinsText shows the latest value.
     /// </summary>
     public void UpdateValueByAnim(int s)
     {
+        value = s;
         if (!update)
         {
             update = true;
-            value = s;
             anim.Play(animHash, 0, 0);
         }
     }

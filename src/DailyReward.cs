@@ -68,3 +68,45 @@ public class DailyRewardUI : MonoBehaviour
     }
 
 }
+
+/// <summary>
+/// Login rewards, one a day, starting over after the last. Init runs through GM.callByInit, after
+/// the tasks are loaded.
+/// </summary>
+public class DailyReward : MonoBehaviour
+{
+    const string k_strDate = "DAILY_REWARD_DATE";
+    const string k_strDay = "DAILY_REWARD_DAY";
+    public DailyRewardUI[] days;
+    public GameObject panel;
+    public Task_DailyLogin loginTask;
+
+    public void Init()
+    {
+        string today = System.DateTime.Now.ToString("yyyyMMdd");
+        int day = PlayerPrefs.GetInt(k_strDay, -1);
+        if (PlayerPrefs.GetString(k_strDate) != today)
+        {
+            // A new day makes the next reward claimable until GetReward sets it back to 0.
+            day = (day + 1) % days.Length;
+            PlayerPrefs.SetString(k_strDate, today);
+            PlayerPrefs.SetInt(k_strDay, day);
+            PlayerPrefs.SetInt(days[day].name, 1);
+            GM.Instance.taskManager.ResetProgress();
+            panel.SetActive(true);
+        }
+        for (int i = 0; i != days.Length; i++)
+        {
+            if (PlayerPrefs.GetInt(days[i].name) == 1)
+            {
+                days[i].ClaimEnable();
+            }
+            else
+            {
+                days[i].ClaimDisable();
+            }
+        }
+        days[day].OpenOutline();
+        loginTask.UpdateProgress(1);
+    }
+}

@@ -46,3 +46,61 @@ public class GroupElementRowConfig
     /// </summary>
     public GroupElementConfig[] row;
 }
+
+/// <summary>
+/// 在玩家前方生成随机的怪物队列.
+/// </summary>
+public class EnemyGroupManager : MonoBehaviour
+{
+    public Transform player;
+    public GroupConfig[] groupConfigs;
+    /// <summary>
+    /// How far above the player groups are made.
+    /// </summary>
+    public float spawnDistance = 20;
+    public Coroutine zupCoroutine;
+    private float deathY;
+
+    private void OnEnable()
+    {
+        zupCoroutine = StartCoroutine(Zup());
+    }
+
+    System.Collections.IEnumerator Zup()
+    {
+        while (true)
+        {
+            yield return null;
+            if (GM.Instance.gameState != GameState.Playing)
+            {
+                continue;
+            }
+            // One group a frame, until the last one is spawnDistance above the player.
+            float y = player.position.y + spawnDistance;
+            if (GroupConfig.createCount == 0 || GroupConfig.nextY < y)
+            {
+                groupConfigs[Random.Range(0, groupConfigs.Length)].Create(y);
+            }
+        }
+    }
+
+    public void CaptureCurState()
+    {
+        deathY = player.position.y;
+    }
+
+    /// <summary>
+    /// Clears the enemies within a screen of where the player died, so the revived player has room.
+    /// </summary>
+    public void ContinueGame()
+    {
+        float screen = Camera.main.orthographicSize * 2;
+        foreach (Enemy enemy in GM.Instance.enemyPool.GetActiveObjects())
+        {
+            if (Mathf.Abs(enemy.transform.position.y - deathY) < screen)
+            {
+                GM.Instance.enemyPool.Recycle(enemy);
+            }
+        }
+    }
+}

@@ -130,6 +130,14 @@ public class GM : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The coins the player holds, for the share text.
+    /// </summary>
+    public int sumCoin
+    {
+        get { return playerData.Coins; }
+    }
+
 
     public void UpdateCoinsText()
     {

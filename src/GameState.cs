@@ -1,0 +1,6 @@
+public enum GameState
+{
+    Ready,
+    Playing,
+    GameOver,
+}

@@ -37,9 +37,13 @@ public static class Host
         var toggle = go.GetComponent<Toggle>();
         if (Covered(go.transform) || (button != null && !button.interactable) || (toggle != null && !toggle.interactable))
             Console.WriteLine("> " + name + " is not interactable");
-        else if (button != null) button.onClick.Invoke();
-        else if (toggle != null) toggle.isOn = true;
-        else Console.WriteLine("> " + name + " is neither a button nor a toggle");
+        else if (button == null && toggle == null) Console.WriteLine("> " + name + " is neither a button nor a toggle");
+        else
+        {
+            // As the engine does, an exception in a handler is logged and the game goes on.
+            try { if (button != null) button.onClick.Invoke(); else toggle.isOn = true; }
+            catch (Exception e) { if (Engine.rethrow) throw; Debug.LogError(e); }
+        }
     }
 
     public static void Wait(float seconds)
@@ -66,7 +70,7 @@ public static class Host
     public static void Show()
     {
         foreach (var label in Engine.Active<TextMeshProUGUI>()) Console.WriteLine(label.name + ": " + label.text);
-        Console.WriteLine("buttons: " + string.Join(", ", Engine.Active<Selectable>().Where(b => b.interactable && b.enabled && !Covered(b.transform)).Select(b => b.name)));
+        Console.WriteLine("buttons: " + string.Join(", ", Engine.Active<Selectable>().Where(b => (b is Button || b is Toggle) && b.interactable && !Covered(b.transform)).Select(b => b.name)));
     }
 
     /// <summary>Reads commands until the input ends: tap NAME, wait SECONDS, drag DX, show.</summary>

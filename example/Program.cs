@@ -10,6 +10,8 @@ public static class Program
     public static void Main()
     {
         Console.WriteLine("[Host] persistent data: " + Application.persistentDataPath);
+        Scene.Build();
+        Host.Wait(0.1f);
         Host.Run(Console.In);
     }
 }

@@ -180,9 +180,10 @@ namespace UnityEngine
         /// <summary>Tests set this so that an exception in a script fails them instead of being logged.</summary>
         public static bool rethrow;
 
-        /// <summary>Forgets every object and the per-run state, as a fresh start of the player.</summary>
+        /// <summary>Destroys every object and forgets the per-run state, as a fresh start of the player.</summary>
         public static void Reset()
         {
+            foreach (var go in objects) { go.m_destroyed = true; foreach (var c in go.components) c.m_destroyed = true; }
             objects.Clear(); destroyQueue.Clear(); coroutines.Clear();
             fixedAccum = 0; guiClick = null;
             Time.time = 0; Time.frameCount = 0;

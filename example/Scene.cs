@@ -264,9 +264,10 @@ public static class Scene
         row0[3].odds = 100;
         row0[3].attached = AttachedElement.Star;
         var row1 = Row(g1, 0, 60);
-        row1[1].odds = 100;
-        row1[1].invincible = true;
-        row1[1].move = row1[1].point.gameObject.AddComponent<PingPongMove>();
+        row1[2].odds = 100;
+        row1[2].invincible = true;
+        row1[3].invincible = true;
+        row1[3].move = row1[3].point.gameObject.AddComponent<PingPongMove>();
         var row2 = Row(g2, 2, 80);
         row2[1].odds = 100;
         row2[1].attached = AttachedElement.Bomb;

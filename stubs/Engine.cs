@@ -417,7 +417,7 @@ namespace UnityEngine
                 foreach (var f in SerializedFields(from.GetType())) f.SetValue(pair.Value, Copy(f.GetValue(from), map));
             }
             root.transform.SetParent(parent, false);
-            Walk(root, g => g.m_activeSelf = ((GameObject)map.First(p => p.Value == g).Key).m_activeSelf);
+            Walk(root, g => g.m_activeSelf = ((GameObject)map.First(p => ReferenceEquals(p.Value, g)).Key).m_activeSelf);
             if (root.activeInHierarchy) Propagate(root, true);
             return root;
         }

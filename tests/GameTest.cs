@@ -91,6 +91,13 @@ public abstract class GameTest : IDisposable
         Assert.True(WaitFor(() => gm.gameOverPanel.activeSelf, 60));
     }
 
+    /// <summary>Starts a round in which no enemy group comes, so a rule can be watched alone.</summary>
+    protected void PlayWithoutEnemies()
+    {
+        Host.Tap("play");
+        gm.enemyGroupManager.StopAllCoroutines();
+    }
+
     protected static bool Logged(string analyticsEvent)
     {
         return UnityEngine.Analytics.AnalyticsEvent.events.Contains(analyticsEvent)

@@ -427,6 +427,8 @@ public static class Scene
         offer.btn = offerButton.gameObject;
         offer.textTimeCount = new[] { Label("offerTime", offer.transform) };
         var slot14 = shop.shooterUIArray[14];
+        // The offer's tank heads the list while the offer runs.
+        foreach (var slot in shop.shooterUIArray.Take(14)) slot.transform.SetAsLastSibling();
         offer.shooterUI = slot14.transform;
         offer.textMesh_StoreLabel = Label("offerLabelTank14", slot14.maskObject.transform, "Special Offer");
         offer.btn_showSpacialPanel = Btn("offerTank14", slot14.maskObject.transform, () => shopPanel.SetActive(false), () => offerPanel.SetActive(true));
@@ -443,6 +445,7 @@ public static class Scene
         tm.buttonSprite = Spr("tasksButton");
         tm.finishSprite = Spr("tasksButtonFinished");
         tm.buttonImage = tasksButton.GetComponent<Image>();
+        tm.buttonImage.sprite = tm.buttonSprite;
         tm.redDotImage = Add<Image>("tasksRedDot", tasksButton.transform);
         tm.bonusPanel = bonusPanel;
         var playOnce = TaskRow<Task_PlayOnce>(taskPanel.transform, "PlayOnce", 1);
@@ -464,6 +467,10 @@ public static class Scene
         bonusPanel.btn_collectx1 = Btn("collect", B, () => bonusPanel.gameObject.SetActive(false));
         bonusPanel.btn_collectx2 = Btn("collectX2", B, gm.adsManager.DoubleBonusByRewardAd, () => bonusPanel.gameObject.SetActive(false));
         bonusPanel.btn_collectx2.gameObject.SetActive(false);
+        adReady = bonusPanel.btn_collectx2.gameObject.AddComponent<ActiveByRewardAdLoaded>();
+        adReady.adsManager = gm.adsManager;
+        adReady.button = bonusPanel.btn_collectx2;
+        Btn("closeBonus", B, () => bonusPanel.gameObject.SetActive(false));
 
         // daily reward
         var daily = dailyPanel.AddComponent<DailyReward>();
@@ -497,6 +504,7 @@ public static class Scene
         var task = Add<T>("Task" + name, parent);
         task.targetProgress = target;
         task.bonusButton = Btn("claim" + name, task.transform);
+        task.bonusButton.interactable = false;
         task.progressBar = Add<Slider>("bar" + name, task.transform);
         task.progressText = Label("progress" + name, task.transform);
         task.finishHint = Add<Image>("hint" + name, task.transform);

@@ -89,27 +89,24 @@ public class ShooterPanel : MonoBehaviour
             }
 
             //  set tank upgrade coins
-            if (GM.Instance.playerData.GetShooterUnlock(i))
+            // At the last level there is no next price. Nulling prices and button makes
+            // CheckButtonState skip this slot and never read past the array end.
+            if (GM.Instance.playerData.GetShooterLV(i) + 1 == GM.Instance.shooterDataList[sI].fireSpeedInfoArray.Length)
             {
-                // At the last level there is no next price. Nulling prices and button makes
-                // CheckButtonState skip this slot and never read past the array end.
-                if (GM.Instance.playerData.GetShooterLV(i) + 1 == GM.Instance.shooterDataList[sI].fireSpeedInfoArray.Length)
+                if (shooterUIArray[sI].prices != null)
                 {
-                    if (shooterUIArray[sI].prices != null)
-                    {
-                        shooterUIArray[sI].prices.text = "MAX";
-                        shooterUIArray[sI].prices = null;
-                    }
-                    if (shooterUIArray[sI].button != null)
-                    {
-                        shooterUIArray[sI].button.interactable = false;
-                        shooterUIArray[sI].button = null;
-                    }
+                    shooterUIArray[sI].prices.text = "MAX";
+                    shooterUIArray[sI].prices = null;
                 }
-                else if (shooterUIArray[i].prices != null)
+                if (shooterUIArray[sI].button != null)
                 {
-                    shooterUIArray[i].prices.text = GM.Instance.shooterDataList[i].fireSpeedInfoArray[GM.Instance.playerData.GetShooterLV(i) + 1].prices.ToString();
+                    shooterUIArray[sI].button.interactable = false;
+                    shooterUIArray[sI].button = null;
                 }
+            }
+            else if (shooterUIArray[i].prices != null)
+            {
+                shooterUIArray[i].prices.text = GM.Instance.shooterDataList[i].fireSpeedInfoArray[GM.Instance.playerData.GetShooterLV(i) + 1].prices.ToString();
             }
 
             // set tank unlock coins

@@ -45,7 +45,7 @@ public abstract class GameTest : IDisposable
     {
         Console.SetOut(console);
         Engine.Reset();
-        Directory.Delete(Application.persistentDataPath, true);
+        if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
     }
 
     protected string Out { get { return output.ToString(); } }

@@ -86,12 +86,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.m_destroyed).Cast<T>().ToArray(); }
         public T GetComponentInParent<T>() { for (var t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; } return default(T); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Engine.Walk(this, g => { if (includeInactive || g.activeInHierarchy) list.AddRange(g.GetComponents<T>()); });
-            return list.ToArray();
-        }
     }
 
     public class Component : Object
@@ -106,7 +100,6 @@ namespace UnityEngine
         public Component GetComponent(Type t) { return m_go.GetComponent(t); }
         public T[] GetComponents<T>() { return m_go.GetComponents<T>(); }
         public T GetComponentInParent<T>() { return m_go.GetComponentInParent<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_go.GetComponentsInChildren<T>(includeInactive); }
         internal virtual void OnActiveChanged(bool on) { }
     }
 

@@ -33,7 +33,7 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public Collider2D collider, otherCollider;
+        public Collider2D collider;
         public Transform transform { get { return collider.transform; } }
         public GameObject gameObject { get { return collider.gameObject; } }
     }
@@ -75,8 +75,8 @@ namespace UnityEngine
                     }
                     else
                     {
-                        Engine.SendMessage(a.gameObject, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a });
-                        Engine.SendMessage(b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b });
+                        Engine.SendMessage(a.gameObject, "OnCollisionEnter2D", new Collision2D { collider = b });
+                        Engine.SendMessage(b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a });
                     }
                 }
             contacts.Clear();

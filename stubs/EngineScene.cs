@@ -28,7 +28,6 @@ namespace UnityEngine
             var s = lossyScale; var d = p - position;
             return new Vector3(d.x / s.x, d.y / s.y, d.z / s.z);
         }
-        public Transform Find(string n) { return children.Find(c => c.name == n); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -109,7 +108,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop, playOnAwake = true;
-        public float volume = 1;
         [NonSerialized] bool playing;
         [NonSerialized] float end, oneShotEnd;
         public bool isPlaying { get { return (playing && (loop || Time.time < end)) || Time.time < oneShotEnd; } }
@@ -171,7 +169,6 @@ namespace UnityEngine
             fresh = true;
             generation++;
         }
-        public bool IsPlaying(string stateName) { return current != null && current.name == stateName; }
 
         internal void Step(float dt)
         {

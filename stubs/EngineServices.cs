@@ -26,7 +26,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -99,7 +98,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { data[key] = value.ToString(); Save(); }
         public static string GetString(string key, string defaultValue = "") { string v; return data.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetString(string key, string value) { data[key] = value; Save(); }
-        public static bool HasKey(string key) { return data.ContainsKey(key); }
         public static void DeleteAll() { data.Clear(); Save(); }
     }
 
@@ -116,7 +114,6 @@ namespace UnityEngine
     {
         public string text { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
         public WWW(string url)
         {
             var path = url.StartsWith("file://") ? url.Substring(7) : url;

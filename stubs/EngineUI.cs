@@ -13,16 +13,12 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         protected List<Delegate> m_Calls = new List<Delegate>();
-        public int GetListenerCount() { return m_Calls.Count; }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
-        protected void Call(params object[] args) { foreach (var d in m_Calls.ToArray()) d.DynamicInvoke(args); }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
         public void Invoke() { foreach (UnityAction d in m_Calls.ToArray()) d(); }
     }
 
@@ -30,7 +26,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> d in m_Calls.ToArray()) d(arg0); }
     }
 }
@@ -87,9 +82,8 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public float minValue = 0, maxValue = 1;
         [SerializeField] float m_Value;
-        public float value { get { return m_Value; } set { m_Value = Mathf.Clamp(value, minValue, maxValue); } }
+        public float value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
     }
 }
 

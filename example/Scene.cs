@@ -337,7 +337,7 @@ public static class Scene
         scale.to = Vector3.one * 1.2f;
         scale.speed = 3;
         var offerButton = Btn("offer", S, () => offerPanel.SetActive(true));
-        gm.removeAdsButton = Btn("removeAds", S, () => Debug.Log("[IAP] the store is unpaid here: no purchase"));
+        gm.removeAdsButton = Btn("removeAds", S, Unpaid);
 
         // game panel
         var P = gamePanel.transform;
@@ -374,9 +374,7 @@ public static class Scene
         continuePanel.animSpeed = 6;
         continuePanel.progress = Add<Image>("countdown", continuePanel.transform);
         continuePanel.continueButton = Btn("continue", continuePanel.transform, gm.adsManager.ContinueByRewardAd);
-        var adReady = continuePanel.continueButton.gameObject.AddComponent<ActiveByRewardAdLoaded>();
-        adReady.adsManager = gm.adsManager;
-        adReady.button = continuePanel.continueButton;
+        AdGated(continuePanel.continueButton, gm.adsManager);
         continuePanel.skipgo = Btn("skip", continuePanel.transform, showResult).gameObject;
         continuePanel.countEndEvent.AddListener(showResult);
         gm.adsManager.continuePanel = continuePanel;
@@ -389,9 +387,7 @@ public static class Scene
         gm.adsManager.doubleCoinsAnim = doubleAnim;
         Button doubleButton = null;
         doubleButton = Btn("double", resultView.transform, gm.adsManager.DoubleCoinsByRewardAd, () => doubleButton.interactable = false);
-        adReady = doubleButton.gameObject.AddComponent<ActiveByRewardAdLoaded>();
-        adReady.adsManager = gm.adsManager;
-        adReady.button = doubleButton;
+        AdGated(doubleButton, gm.adsManager);
         Btn("home", resultView.transform, gm.OnEnterStartPanel, () => gm.CheckIns("GameOver"), () => gameOverPanel.SetActive(false),
             () => gamePanel.SetActive(false), () => startPanel.SetActive(true), () => resultView.SetActive(false), () => continuePanel.gameObject.SetActive(true));
 
@@ -435,7 +431,7 @@ public static class Scene
         offer.onPurchaseCompleteEvent.AddListener(gm.OnPurchaseComplete_Package_skin14_1);
         offer.onPurchaseCompleteEvent.AddListener(() => offerPanel.SetActive(false));
         Label("offerText", offerPanel.transform, "Tank 14 + 1000 coins + 3 bombs");
-        Btn("buyOffer", offerPanel.transform, () => Debug.Log("[IAP] the store is unpaid here: no purchase"));
+        Btn("buyOffer", offerPanel.transform, Unpaid);
         Btn("closeOffer", offerPanel.transform, () => offerPanel.SetActive(false), () => startPanel.SetActive(true));
 
         // tasks and bonus
@@ -467,9 +463,7 @@ public static class Scene
         bonusPanel.btn_collectx1 = Btn("collect", B, () => bonusPanel.gameObject.SetActive(false));
         bonusPanel.btn_collectx2 = Btn("collectX2", B, gm.adsManager.DoubleBonusByRewardAd, () => bonusPanel.gameObject.SetActive(false));
         bonusPanel.btn_collectx2.gameObject.SetActive(false);
-        adReady = bonusPanel.btn_collectx2.gameObject.AddComponent<ActiveByRewardAdLoaded>();
-        adReady.adsManager = gm.adsManager;
-        adReady.button = bonusPanel.btn_collectx2;
+        AdGated(bonusPanel.btn_collectx2, gm.adsManager);
         Btn("closeBonus", B, () => bonusPanel.gameObject.SetActive(false));
 
         // daily reward
@@ -509,6 +503,20 @@ public static class Scene
         task.progressText = Label("progress" + name, task.transform);
         task.finishHint = Add<Image>("hint" + name, task.transform);
         return task;
+    }
+
+    /// <summary>A rewarded-ad button, interactable only while an ad is ready or ads are removed.</summary>
+    static void AdGated(Button button, AdsManager adsManager)
+    {
+        var adReady = button.gameObject.AddComponent<ActiveByRewardAdLoaded>();
+        adReady.adsManager = adsManager;
+        adReady.button = button;
+    }
+
+    /// <summary>A store button: purchases are unpaid here, so no purchase happens.</summary>
+    static void Unpaid()
+    {
+        Debug.Log("[IAP] the store is unpaid here: no purchase");
     }
 
     static void Localized(string name, Transform parent, string key)

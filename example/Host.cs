@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -38,12 +39,41 @@ public static class Host
         if (Covered(go.transform) || (button != null && !button.interactable) || (toggle != null && !toggle.interactable))
             Console.WriteLine("> " + name + " is not interactable");
         else if (button == null && toggle == null) Console.WriteLine("> " + name + " is neither a button nor a toggle");
-        else
-        {
-            // As the engine does, an exception in a handler is logged and the game goes on.
-            try { if (button != null) button.onClick.Invoke(); else toggle.isOn = true; }
-            catch (Exception e) { if (Engine.rethrow) throw; Debug.LogError(e); }
-        }
+        else Call(() => { if (button != null) button.onClick.Invoke(); else toggle.isOn = true; });
+        // A user's next tap comes at least a frame later.
+        Engine.Frame();
+    }
+
+    /// <summary>As the engine does, an exception in a handler is logged and the game goes on.</summary>
+    static void Call(Action call)
+    {
+        try { call(); }
+        catch (Exception e) { if (Engine.rethrow) throw; Debug.LogError(e); }
+    }
+
+    /// <summary>Android's back key: Escape for one frame.</summary>
+    public static void Back()
+    {
+        Input.PressKey(KeyCode.Escape);
+        Engine.Frame();
+    }
+
+    /// <summary>Runs the editor's context menu item of that name on the active object, as the editor's menu does.</summary>
+    public static void Menu(string name, string item)
+    {
+        var go = Find(name);
+        var calls = go == null ? new Action[0] : go.GetComponents<MonoBehaviour>().SelectMany(b => b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .Where(m => m.GetCustomAttributes<ContextMenu>().Any(a => a.menuItem == item))
+            .Select(m => (Action)(() => m.Invoke(b, null)))).ToArray();
+        if (calls.Length == 0) Console.WriteLine("> no menu item " + item + " on an active " + name);
+        foreach (var call in calls) Call(call);
+    }
+
+    /// <summary>Clicks the GUI button of that label for one frame.</summary>
+    public static void Click(string label)
+    {
+        Engine.ClickGUI(label);
+        Engine.Frame();
     }
 
     public static void Wait(float seconds)
@@ -73,7 +103,7 @@ public static class Host
         Console.WriteLine("buttons: " + string.Join(", ", Engine.Active<Selectable>().Where(b => (b is Button || b is Toggle) && b.interactable && !Covered(b.transform)).Select(b => b.name)));
     }
 
-    /// <summary>Reads commands until the input ends: tap NAME, wait SECONDS, drag DX, show.</summary>
+    /// <summary>Reads commands until the input ends: tap NAME, wait SECONDS, drag DX, show, back, menu NAME ITEM, click LABEL.</summary>
     public static void Run(TextReader input)
     {
         string line;
@@ -90,7 +120,10 @@ public static class Host
                 case "wait": Wait(f); break;
                 case "drag": Drag(f); break;
                 case "show": Show(); break;
-                default: Console.WriteLine("> commands: tap NAME, wait SECONDS, drag DX, show"); break;
+                case "back": Back(); break;
+                case "menu": var item = arg.Split(' '); Menu(item[0], item.Last()); break;
+                case "click": Click(arg); break;
+                default: Console.WriteLine("> commands: tap NAME, wait SECONDS, drag DX, show, back, menu NAME ITEM, click LABEL"); break;
             }
         }
     }

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using Facebook.Unity.Example;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -522,5 +524,26 @@ public static class Scene
     static void Localized(string name, Transform parent, string key)
     {
         Add<LocalizationText>(name, parent).key = key;
+    }
+
+    /// <summary>The Facebook SDK's example scene: one object with its menus.</summary>
+    public static GameObject BuildFacebookMenus()
+    {
+        Engine.Reset();
+        var menus = new GameObject("FacebookMenus");
+        menus.AddComponent<AccessTokenMenu>();
+        menus.AddComponent<AppEvents>();
+        menus.AddComponent<AppLinks>();
+        return menus;
+    }
+
+    /// <summary>An editor scene: ASCII2Char over the given text files, run in a project folder that has Assets/Editor.</summary>
+    public static ASCII2Char BuildAscii2Char(string[] files)
+    {
+        Engine.Reset();
+        Directory.CreateDirectory("Assets/Editor");
+        var ascii = new GameObject("ASCII2Char").AddComponent<ASCII2Char>();
+        ascii.textList = files.Select(f => new TextAsset(File.ReadAllText(f))).ToList();
+        return ascii;
     }
 }

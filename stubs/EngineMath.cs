@@ -87,7 +87,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
+    public class ContextMenu : Attribute { public readonly string menuItem; public ContextMenu(string itemName) { menuItem = itemName; } }
     public class CreateAssetMenuAttribute : Attribute { public string menuName; }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute { public Type type; public RequireComponent(Type type) { this.type = type; } }

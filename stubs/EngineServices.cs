@@ -3,6 +3,7 @@
 // and the Android Java bridge (no device here: calls are printed).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine.SocialPlatforms;
@@ -57,7 +58,17 @@ namespace UnityEngine
         public static string persistentDataPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PersistentData");
         public static string streamingAssetsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets");
         public static string version = "1.0";
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        /// <summary>The device's language: the machine's culture (Mono's comes from LANG), by its language, Chinese by its script.</summary>
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                SystemLanguage language;
+                for (var c = CultureInfo.CurrentCulture; c.Name != ""; c = c.Parent)
+                    if (Enum.TryParse(c.EnglishName.Replace(" (", "").Replace(")", ""), out language)) return language;
+                return SystemLanguage.Unknown;
+            }
+        }
         public static void OpenURL(string url) { Debug.Log("[Application] OpenURL " + url); }
     }
 

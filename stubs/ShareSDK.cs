@@ -1,8 +1,12 @@
-// Stand-in for the ShareSDK Unity plug-in: the share editor prints the chosen platform's content and answers shareHandler at once.
+// Stand-in for the ShareSDK Unity plug-in: the share editor is a panel of platform buttons; the picked platform's content is printed and shareHandler answered.
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
+using UnityEngine;
+using UnityEngine.UI;
 
 namespace cn.sharesdk.unity3d
 {
@@ -18,10 +22,9 @@ namespace cn.sharesdk.unity3d
 
     public delegate void EventHandler(int reqID, ResponseState state, PlatformType type, Hashtable data);
 
-    public class ShareSDK : UnityEngine.MonoBehaviour
+    public class ShareSDK : MonoBehaviour
     {
-        // The platform the user picks in the editor (null: the one passed) and how the share ends.
-        public static PlatformType? chosenPlatform;
+        // How a share to the picked platform ends.
         public static ResponseState response = ResponseState.Success;
         static int lastReqID;
 
@@ -29,19 +32,39 @@ namespace cn.sharesdk.unity3d
         public EventHandler shareHandler;
         public EventHandler showUserHandler;
 
+        /// <summary>
+        /// Opens the editor: a button per platform not hidden in the content, named after it, that
+        /// shares that platform's content, and closeShare, which cancels.
+        /// </summary>
         public int ShowShareContentEditor(PlatformType platform, ShareContent content, string caption)
         {
-            var p = chosenPlatform ?? platform;
+            int reqID = ++lastReqID;
+            var hidden = (string[])content.GetContent(platform)["hidePlatforms"] ?? new string[0];
+            var editor = new GameObject("ShareEditor");
+            Action<string, Action> button = (name, call) =>
+            {
+                var b = new GameObject(name);
+                b.transform.SetParent(editor.transform, false);
+                b.AddComponent<Button>().onClick.AddListener(() => { Destroy(editor); call(); });
+            };
+            var offered = Enum.GetValues(typeof(PlatformType)).Cast<PlatformType>().Where(p => !hidden.Contains(((int)p).ToString())).ToList();
+            foreach (var p in offered) button(p.ToString(), () => Share(reqID, p, content, caption));
+            button("closeShare", () => shareHandler?.Invoke(reqID, ResponseState.Cancel, platform, new Hashtable()));
+            Debug.Log("[ShareSDK] " + caption + " on " + platform + ": " + string.Join(", ", offered) + ", closeShare");
+            return reqID;
+        }
+
+        void Share(int reqID, PlatformType p, ShareContent content, string caption)
+        {
             var c = content.GetContent(p);
-            UnityEngine.Debug.Log("[ShareSDK] " + caption + " -> " + p + ": " + MiniJSON.jsonEncode(c));
+            Debug.Log("[ShareSDK] " + caption + " -> " + p + ": " + MiniJSON.jsonEncode(c));
             var data = response == ResponseState.Success ? c : new Hashtable();
             if (response == ResponseState.Fail)
             {
                 data["stack"] = "ShareSDK.ShowShareContentEditor";
                 data["msg"] = "share to " + p + " failed";
             }
-            shareHandler?.Invoke(++lastReqID, response, p, data);
-            return lastReqID;
+            shareHandler?.Invoke(reqID, response, p, data);
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using TMPro;
@@ -21,7 +22,7 @@ public abstract class GameTest : IDisposable
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid());
         Application.platform = RuntimePlatform.Android;
-        Application.systemLanguage = SystemLanguage.English;
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
         Screen.width = 1080;
         Screen.height = 1920;
         SystemInfo.deviceModel = "Host PC";
@@ -31,7 +32,6 @@ public abstract class GameTest : IDisposable
         Social.SignOut();
         Social.boards.Clear();
         cn.sharesdk.unity3d.ShareSDK.response = cn.sharesdk.unity3d.ResponseState.Success;
-        cn.sharesdk.unity3d.ShareSDK.chosenPlatform = null;
         UnityEngine.Analytics.AnalyticsEvent.events.Clear();
         Firebase.Analytics.FirebaseAnalytics.events.Clear();
         Umeng.Analytics.events.Clear();
@@ -91,10 +91,10 @@ public abstract class GameTest : IDisposable
         Assert.True(WaitFor(() => gm.gameOverPanel.activeSelf, 60));
     }
 
-    /// <summary>Starts a round in which no enemy group comes, so a rule can be watched alone.</summary>
+    /// <summary>Starts a round in which no enemy group comes, so a rule can be watched alone: play is pressed and the spawner stopped within one frame.</summary>
     protected void PlayWithoutEnemies()
     {
-        Host.Tap("play");
+        Host.Find("play").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         gm.enemyGroupManager.StopAllCoroutines();
     }
 

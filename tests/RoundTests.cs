@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -295,7 +296,7 @@ public class RoundTests : GameTest
     [Fact]
     public void LabelsFollowTheDeviceLanguageWithEnglishAsFallback()
     {
-        Application.systemLanguage = SystemLanguage.ChineseSimplified;
+        CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
         Launch();
         Host.Wait(0.2f);
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "v1.0/Localization/English.xml")));
@@ -304,7 +305,7 @@ public class RoundTests : GameTest
         SimpleLocalization.Instance.SetLanguage(SystemLanguage.English);
         Assert.Equal("PLAY", Text("playLabel"));
 
-        Application.systemLanguage = SystemLanguage.French;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
         Relaunch();
         Host.Wait(0.2f);
         Assert.Equal("PLAY", Text("playLabel"));

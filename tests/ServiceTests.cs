@@ -72,9 +72,8 @@ public class ServiceTests : GameTest
         Screen.width = 1125;
         Screen.height = 2436;
         Launch();
-        ShareSDK.chosenPlatform = PlatformType.Twitter;
         Host.Tap("share");
-        Host.Wait(0.05f);
+        Host.Tap("Twitter");
         var path = Application.persistentDataPath + "/jieping.png";
         var png = File.ReadAllBytes(path);
         Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0, 0, 4, 0x65, 0, 0, 9, 0x84 }, png.Take(4).Concat(png.Skip(16).Take(8)));
@@ -82,9 +81,9 @@ public class ServiceTests : GameTest
         Assert.Equal(path, (string)json["imagePath"]);
         Assert.Matches("^(The Best Tank Shooter|The most amazing tank shooter|.*获得" + gm.sumCoin + "枚金币！|在《坦克总动员》最终胜利！)\nhttps://play", (string)json["text"]);
         Assert.True(Logged("Share_Success_Twitter"));
-        ShareSDK.chosenPlatform = PlatformType.Facebook;
         Host.Tap("share");
-        Host.Wait(0.05f);
+        Assert.False(Active("KakaoTalk"));
+        Host.Tap("Facebook");
         json = Shared("Facebook");
         Assert.Equal("Webpage", (string)json["type"]);
         Assert.StartsWith("https://play", (string)json["url"]);
@@ -100,12 +99,12 @@ public class ServiceTests : GameTest
         int ok = 0, failed = 0;
         m.shareSucceed.AddListener(() => ok++);
         m.shareFaild.AddListener(() => failed++);
-        foreach (var r in new[] { ResponseState.Fail, ResponseState.Cancel })
-        {
-            ShareSDK.response = r;
-            Host.Tap("share");
-            Host.Wait(0.05f);
-        }
+        ShareSDK.response = ResponseState.Fail;
+        Host.Tap("share");
+        Host.Tap("WeChat");
+        Host.Tap("share");
+        Host.Tap("closeShare");
+        Assert.False(Active("ShareEditor"));
         Assert.Equal(0, ok);
         Assert.Equal(2, failed);
         Assert.Contains("error msg = share to WeChat failed", Out);
@@ -170,8 +169,7 @@ public class ServiceTests : GameTest
     public void BackKey_OnAndroid_GoesToOnBackPressed()
     {
         Launch();
-        Input.PressKey(KeyCode.Escape);
-        Engine.Frame();
+        Host.Back();
         Assert.Equal(1, Out.Split('\n').Count(l => l == back));
     }
 
@@ -181,8 +179,7 @@ public class ServiceTests : GameTest
         Launch();
         Engine.Frame();
         Application.platform = RuntimePlatform.IPhonePlayer;
-        Input.PressKey(KeyCode.Escape);
-        Engine.Frame();
+        Host.Back();
         Assert.DoesNotContain("onBackPressed", Out);
     }
 
@@ -289,18 +286,42 @@ public class ServiceTests : GameTest
     }
 
     [Fact]
+    public void EditorMenuItems_ReplayTheCount_SaveForTheNextLaunch()
+    {
+        Launch();
+        PlayUntilGameOver();
+        gm.CoinsCount = 7;
+        Assert.True(WaitFor(() => Active("skip"), 3));
+        Host.Tap("skip");
+        Host.Tap("double");
+        Assert.True(WaitFor(() => Text("finalCoins") == "14", 3));
+        Host.Find("ResultView").GetComponent<DoubleCoinsAnim>().now = 7; // as set in the inspector
+        Host.Menu("ResultView", "Play");
+        Assert.True(WaitFor(() => Text("finalCoins") == "8", 1));
+        Assert.True(WaitFor(() => Text("finalCoins") == "14", 3));
+        Host.Tap("home");
+        Host.Menu("GM", "GetCoins10000");
+        Assert.Equal(14, Coins);
+        Relaunch();
+        Assert.Equal(10000, Coins);
+        Host.Menu("GM", "DeletePlayerData");
+        Relaunch();
+        Assert.Equal(0, Coins);
+    }
+
+    [Fact]
     public void ASCII2Char_LogsPrintable_WritesEachCharOnce()
     {
-        var a = new GameObject("ascii").AddComponent<ASCII2Char>();
-        Engine.Frame();
-        Assert.Contains(new string(Enumerable.Range(33, 94).Select(i => (char)i).ToArray()), Out.Split('\n'));
-        a.textList = new List<TextAsset> { new TextAsset("hello"), new TextAsset("world 你好好") };
         var cwd = Directory.GetCurrentDirectory();
         Directory.SetCurrentDirectory(Directory.CreateDirectory(Application.persistentDataPath).FullName);
-        Directory.CreateDirectory("Assets/Editor"); // as in the editor project the helper runs in
         try
         {
-            a.GetText();
+            File.WriteAllText("a.txt", "hello");
+            File.WriteAllText("b.txt", "world 你好好");
+            Scene.BuildAscii2Char(new[] { "a.txt", "b.txt" });
+            Engine.Frame();
+            Assert.Contains(new string(Enumerable.Range(33, 94).Select(i => (char)i).ToArray()), Out.Split('\n'));
+            Host.Menu("ASCII2Char", "GetText");
             Assert.Equal("helowrd 你好", File.ReadAllText("Assets/Editor/AllText.txt"));
         }
         finally { Directory.SetCurrentDirectory(cwd); }
@@ -309,22 +330,21 @@ public class ServiceTests : GameTest
     [Fact]
     public void FacebookMenus_ShowEachResult_DeferredLinkOnMobileOnly()
     {
-        var go = new GameObject("fb");
-        var token = go.AddComponent<AccessTokenMenu>();
-        var events = go.AddComponent<AppEvents>();
-        var links = go.AddComponent<AppLinks>();
-        Action<string> click = label => { Engine.ClickGUI(label); Engine.Frame(); };
-        click("Refresh Access Token");
+        var go = Scene.BuildFacebookMenus();
+        var token = go.GetComponent<AccessTokenMenu>();
+        var events = go.GetComponent<AppEvents>();
+        var links = go.GetComponent<AppLinks>();
+        Host.Click("Refresh Access Token");
         Assert.StartsWith("Error - RefreshCurrentAccessToken", token.Status);
-        click("Log FB App Event");
+        Host.Click("Log FB App Event");
         Assert.Equal("Logged FB.AppEvent", events.Status);
         Assert.Equal("fb_mobile_achievement_unlocked", FB.events.Last());
-        click("Fetch Deferred App Link");
+        Host.Click("Fetch Deferred App Link");
         Assert.StartsWith("Error - FetchDeferredAppLinkData", links.Status);
         Application.platform = RuntimePlatform.WindowsEditor;
-        click("Get App Link");
+        Host.Click("Get App Link");
         Assert.StartsWith("Error - GetAppLink", links.Status);
-        click("Fetch Deferred App Link");
+        Host.Click("Fetch Deferred App Link");
         Assert.StartsWith("Error - GetAppLink", links.Status);
         Assert.Equal(links.Status, LogView.lines.Last());
     }

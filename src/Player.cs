@@ -257,6 +257,7 @@ public class Player : MonoBehaviour
             }
             itemHint.enabled = false;
             itemTimeCount = -1;
+            itemID = -1;
         }
     }
 

@@ -183,7 +183,12 @@ public class RoundTests : GameTest
     public void ContinueStopsTheCountdownClearsRoomAndPlayGoesOn()
     {
         Launch();
-        PlayUntilGameOver();
+        PlayWithoutEnemies();
+        float fireSpeed = gm.player.nowFireSpeed;
+        gm.itemPool[1].Allocate().transform.position = gm.player.transform.position;
+        Host.Wait(0.1f);
+        gm.enemyPool.Allocate().transform.position = gm.player.transform.position + Vector3.up;
+        Assert.True(WaitFor(() => gm.gameOverPanel.activeSelf, 1));
         float y = gm.player.transform.position.y;
         var near = gm.enemyPool.Allocate();
         near.transform.position = new Vector3(0, y + 2);
@@ -196,6 +201,7 @@ public class RoundTests : GameTest
         Host.Wait(1);
         Assert.True(gm.player.transform.position.y > y);
         Assert.True(gm.player.enabled && gm.player.gameObject.activeSelf);
+        Assert.Equal(fireSpeed, gm.player.nowFireSpeed);
     }
 
     [Fact]
@@ -301,6 +307,8 @@ public class RoundTests : GameTest
         Host.Wait(0.2f);
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "v1.0/Localization/English.xml")));
         Assert.Equal("开始", Text("playLabel"));
+        var english = System.Xml.Linq.XDocument.Load(Path.Combine(Application.streamingAssetsPath, "Localization/English.xml"));
+        Assert.All(english.Root.Elements(), e => Assert.NotEmpty(SimpleLocalization.Instance.GetText(e.Attribute("name").Value)));
         Assert.Equal("FontChineseSimplified", Host.Find("playLabel").GetComponent<TMPro.TextMeshProUGUI>().font.name);
         SimpleLocalization.Instance.SetLanguage(SystemLanguage.English);
         Assert.Equal("PLAY", Text("playLabel"));

@@ -29,12 +29,16 @@ public class BonusPanel : MonoBehaviour
             case BonusType.BOMBS:
                 {
                     image.sprite = bombsSpr;
-                    // When no ad is ready and ads are on, the buttons keep their previous state;
-                    // this method does not reset them.
+                    // When no ad is ready and ads are on, only the single collect is offered.
                     if (PolyBaseApi.isRewardReady() || GM.Instance.NoAds())
                     {
                         btn_collectx2.gameObject.SetActive(true);
                         btn_collectx1.gameObject.SetActive(false);
+                    }
+                    else
+                    {
+                        btn_collectx2.gameObject.SetActive(false);
+                        btn_collectx1.gameObject.SetActive(true);
                     }
                     break;
                 }
@@ -45,6 +49,11 @@ public class BonusPanel : MonoBehaviour
                     {
                         btn_collectx2.gameObject.SetActive(true);
                         btn_collectx1.gameObject.SetActive(false);
+                    }
+                    else
+                    {
+                        btn_collectx2.gameObject.SetActive(false);
+                        btn_collectx1.gameObject.SetActive(true);
                     }
                     break;
                 }

@@ -525,7 +525,7 @@ public class GM : MonoBehaviour
         Item item = itemPool[r].Allocate();
         var v = player.transform.position;
         v.y += 10;
-        v.x = Random.Range(-5, 5);
+        v.x = Random.Range(-4.5f, 4.5f);
         item.transform.position = v;
 
         LogEvent_Continue();

@@ -37,6 +37,11 @@ public class LocalizationText : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        SimpleLocalization.RemoveListener(OnLanguageChange);
+    }
+
     void OnLanguageChange(SystemLanguage language)
     {
         textComponent.font = SimpleLocalization.Instance.GetFont();

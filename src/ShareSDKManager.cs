@@ -192,6 +192,7 @@ public class ShareSDKManager : MonoBehaviour {
         bg.Apply();
         //将图片字节流保存到byte数组  
         byte[] bytes = bg.EncodeToPNG();
+        Destroy(bg);
         string auth = "The Best Tank Shooter";
         string authNew = "The most amazing tank shooter";
         string shareGameSucceed = "在《坦克总动员》获得" + GM.Instance.sumCoin +"枚金币！";

@@ -81,6 +81,16 @@ public class SimpleLocalization : MonoBehaviour
         m_languageListener += listener;
 
     }
+    /// <summary>
+    /// Does not create the localizer: a destroyed one calls no listener.
+    /// </summary>
+    public static void RemoveListener(Action<SystemLanguage> listener)
+    {
+        if (m_instance != null)
+        {
+            m_instance.m_languageListener -= listener;
+        }
+    }
     private event Action<SystemLanguage> m_languageListener;
 
     private List<string> m_languageList = new List<string>();
@@ -180,15 +190,16 @@ public class SimpleLocalization : MonoBehaviour
                         m_textDict.Add(language, languageDict);
                     }
                     //解析数据
-                    for (XmlNode node = document.FirstChild.FirstChild; node != null; node = node.NextSibling)
+                    for (XmlNode node = document.DocumentElement.FirstChild; node != null; node = node.NextSibling)
                     {
                         // Each child of the root element becomes a name-to-text entry. A duplicate
                         // name throws and drops the rest of that file.
                         languageDict.Add((node as XmlElement).GetAttribute("name"), node.InnerText);
                     }
                 }
-                catch
+                catch (Exception e)
                 {
+                    Debug.LogWarning("[Localization] " + files[i].Name + ": " + e.Message);
                 }
             }
             m_isLoad = true;
@@ -218,7 +229,7 @@ public class SimpleLocalization : MonoBehaviour
             XmlDocument document = new XmlDocument();
             document.XmlResolver = null;
             document.LoadXml(w.text);
-            for (XmlNode node = document.FirstChild.FirstChild; node != null; node = node.NextSibling)
+            for (XmlNode node = document.DocumentElement.FirstChild; node != null; node = node.NextSibling)
             {
                 m_languageList.Add(node.InnerText);
             }

@@ -328,16 +328,24 @@ namespace UnityEngine
                 {
                     if (go.activeInHierarchy) { go.m_activeSelf = false; Propagate(go, false); }
                     go.transform.SetParent(null, false);
-                    Walk(go, g => { g.m_destroyed = true; objects.Remove(g); foreach (var c in g.components) c.m_destroyed = true; });
+                    Walk(go, g => { g.m_destroyed = true; objects.Remove(g); foreach (var c in g.components) Destroyed(c); });
                 }
-                else
+                else if (o is Component c)
                 {
-                    var c = (Component)o;
                     if (c.gameObject.activeInHierarchy) Disable(c);
-                    c.m_destroyed = true;
+                    Destroyed(c);
                     c.gameObject.components.Remove(c);
                 }
+                else o.m_destroyed = true;
             }
+        }
+
+        /// <summary>Marks the component destroyed, first sending OnDestroy to a behaviour that woke.</summary>
+        static void Destroyed(Component c)
+        {
+            var mb = c as MonoBehaviour;
+            if (mb != null && mb.m_awoken && !mb.m_destroyed) Send(mb, "OnDestroy");
+            c.m_destroyed = true;
         }
 
         internal static void Advance(Coroutine co)

@@ -312,11 +312,38 @@ public class RoundTests : GameTest
         Assert.Equal("FontChineseSimplified", Host.Find("playLabel").GetComponent<TMPro.TextMeshProUGUI>().font.name);
         SimpleLocalization.Instance.SetLanguage(SystemLanguage.English);
         Assert.Equal("PLAY", Text("playLabel"));
+        var gone = Host.Find("playLabel").GetComponent<TMPro.TextMeshProUGUI>();
+        UnityEngine.Object.Destroy(gone.gameObject);
+        Host.Wait(0.1f);
+        SimpleLocalization.Instance.SetLanguage(SystemLanguage.ChineseSimplified);
+        Assert.Equal("PLAY", gone.text);
 
         CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
         Relaunch();
         Host.Wait(0.2f);
         Assert.Equal("PLAY", Text("playLabel"));
         Assert.Equal("FontEnglish", Host.Find("playLabel").GetComponent<TMPro.TextMeshProUGUI>().font.name);
+
+        // The config and tables as an editor saves them, with an XML declaration, copied afresh.
+        var assets = Application.streamingAssetsPath;
+        Application.streamingAssetsPath = Path.Combine(Application.persistentDataPath, "Assets");
+        foreach (var file in Directory.GetFiles(assets, "*.xml", SearchOption.AllDirectories))
+        {
+            var copy = Path.Combine(Application.streamingAssetsPath, file.Substring(assets.Length + 1));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.WriteAllText(copy, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" + File.ReadAllText(file));
+        }
+        Directory.Delete(Path.Combine(Application.persistentDataPath, "v1.0"), true);
+        CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
+        try
+        {
+            Relaunch();
+            Host.Wait(0.2f);
+        }
+        finally
+        {
+            Application.streamingAssetsPath = assets;
+        }
+        Assert.Equal("开始", Text("playLabel"));
     }
 }

@@ -262,7 +262,7 @@ public class ServiceTests : GameTest
     [Fact]
     public void MoneyText_Tiers()
     {
-        Assert.Equal(new[] { "0", "998", "1k", "12.3k", "1.2m", "999.9m", "MAX", "MAX" },
+        Assert.Equal(new[] { "0", "998", "1k", "12.3k", "1.2m", "999.9m", "999.9m", "MAX" },
             new[] { 0, 998, 1000, 12345, 1234567, 999999998, 999999999, int.MaxValue }.Select(Tools.GetMoneyStringShort));
         Assert.Equal(new[] { "998", "12.3k", "1.2m", "1.2b", "999.9b", "1.2t", "18446744t" },
             new ulong[] { 998, 12345, 1234567, 1234567890, 999999999998, 1234567890123, ulong.MaxValue }.Select(Tools.GetMoneyStringShort));

@@ -224,9 +224,8 @@ public class ShopAndRewardTests : GameTest
         PolyBaseApi.rewardReady = false;
         Host.Tap("tasks");
         Host.Tap("claimDailyLogin");
-        Host.Tap("collectX2");
-        Assert.Contains("collectX2 is not interactable", Out);
-        Host.Tap("closeBonus");
+        Assert.False(Active("collectX2"));
+        Host.Tap("collect");
         Assert.Equal(1, pd.BombNum);
         Assert.False(Active("BonusPanel"));
         Host.Tap("closeTasks");

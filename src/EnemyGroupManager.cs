@@ -58,15 +58,15 @@ public class EnemyGroupManager : MonoBehaviour
     /// How far above the player groups are made.
     /// </summary>
     public float spawnDistance = 20;
-    public Coroutine zupCoroutine;
+    public Coroutine spawnCoroutine;
     private float deathY;
 
     private void OnEnable()
     {
-        zupCoroutine = StartCoroutine(Zup());
+        spawnCoroutine = StartCoroutine(SpawnGroups());
     }
 
-    System.Collections.IEnumerator Zup()
+    System.Collections.IEnumerator SpawnGroups()
     {
         while (true)
         {

@@ -539,10 +539,10 @@ public class GM : MonoBehaviour
     /// </summary>
     public void OnEnterStartPanel()
     {
-        if (enemyGroupManager.zupCoroutine != null)
+        if (enemyGroupManager.spawnCoroutine != null)
         {
-            enemyGroupManager.StopCoroutine(enemyGroupManager.zupCoroutine);
-            enemyGroupManager.zupCoroutine = null;
+            enemyGroupManager.StopCoroutine(enemyGroupManager.spawnCoroutine);
+            enemyGroupManager.spawnCoroutine = null;
         }
         cameraMove.enabled = false;
         Camera.main.transform.position = new Vector3(0, 0, -10);

@@ -38,7 +38,7 @@ public class Bullet : MonoBehaviour
         transform.localScale = m_player.itemID == 0 ? twoScale : oneScale;
     }
 
-    static Vector3 tmpNewPosistion;
+    static Vector3 tmpNewPosition;
     void LateUpdate()
     {
         // The speed multiplier is held between 1 and 5; for example a value of 8 gives five times
@@ -48,11 +48,11 @@ public class Bullet : MonoBehaviour
             factor = 1;
         else if (factor > 5)
             factor = 5;
-        tmpNewPosistion = transform.position + direction * speed * factor * Time.deltaTime;
+        tmpNewPosition = transform.position + direction * speed * factor * Time.deltaTime;
 
         // Checks the path from the old position to the new one before moving, so a hit stops the
         // bullet at its previous position.
-        if(Physics2D.LinecastNonAlloc(transform.position, tmpNewPosistion , hitInfo , layerMask.value) != 0)
+        if(Physics2D.LinecastNonAlloc(transform.position, tmpNewPosition , hitInfo , layerMask.value) != 0)
         {
             var enemy = hitInfo[0].transform.GetComponent<Enemy>();
             if (enemy != null)
@@ -66,7 +66,7 @@ public class Bullet : MonoBehaviour
         }
         else
         {
-            transform.position = tmpNewPosistion;
+            transform.position = tmpNewPosition;
             var playerY = transform.position.y - Camera.main.transform.position.y;
             // Bullets are removed only above the camera; the limit is scaled by the static
             // destroyDistanceScale, which is shared by every bullet.

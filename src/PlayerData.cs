@@ -173,7 +173,7 @@ public class PlayerData
     {
         // GM.Instance's data lists must be filled before this runs, since they set the array
         // sizes.
-        GM GM = GM.Instance;
+        GM gm = GM.Instance;
         shooterID = PlayerPrefs.GetInt(k_strShooterID);
         ballID = PlayerPrefs.GetInt(k_strBallID);
         score = PlayerPrefs.GetInt(k_strScore);
@@ -184,7 +184,7 @@ public class PlayerData
         removeAds = PlayerPrefs.GetInt(k_strRmoveAds) == 1 ? true : false;
         rewardAds = PlayerPrefs.GetInt(k_strRewardAds);
 
-        shooterUnlock = new bool[GM.shooterDataList.Length];
+        shooterUnlock = new bool[gm.shooterDataList.Length];
         // Entry 0 is always unlocked and never read from PlayerPrefs; the loops start at 1.
         shooterUnlock[0] = true;
         for (int i = 1; i != shooterUnlock.Length; i++)//没解锁全是false；
@@ -192,14 +192,14 @@ public class PlayerData
             shooterUnlock[i] = PlayerPrefs.GetInt(k_strShooterUnlock + i) == 1;
         }
 
-        ballUnlock = new bool[GM.ballDataList.Length];
+        ballUnlock = new bool[gm.ballDataList.Length];
         ballUnlock[0] = true;
         for (int i = 1; i != ballUnlock.Length; i++)
         {
             ballUnlock[i] = PlayerPrefs.GetInt(k_strBallUnlock + i) == 1;
         }
 
-        shooterLv = new int[GM.shooterDataList.Length];
+        shooterLv = new int[gm.shooterDataList.Length];
         for (int i = 0; i != shooterLv.Length; i++)
         {
             // Shooter 13 always loads at level 4. A value saved for it with SetShooterLV is
@@ -214,7 +214,7 @@ public class PlayerData
             }
         }
         //获取等级
-        ballLv = new int[GM.ballDataList.Length];
+        ballLv = new int[gm.ballDataList.Length];
         for (int i = 0; i != ballLv.Length; i++)
         {
             ballLv[i] = PlayerPrefs.GetInt(k_strBallLv + i);

@@ -205,14 +205,14 @@ public class ShareSDKManager : MonoBehaviour {
         List<string> authString = new List<string> { auth, authNew, shareGameSucceed, level5Share, level10Share, level15Share };
 
         //保存图片
-        string imgPaht = "/jieping.png";
+        string imgPath = "/jieping.png";
         // Each capture overwrites the same file in persistentDataPath, so only the latest
         // screenshot is kept on disk.
-        File.WriteAllBytes(Application.persistentDataPath + imgPaht, bytes);
+        File.WriteAllBytes(Application.persistentDataPath + imgPath, bytes);
 
         // The int overload of Random.Range excludes the upper bound, so indices run 0 to 5.
         string shareText = authString[Random.Range(0,authString.Count)];
-        ShareContent content = GetContent(Application.persistentDataPath + imgPaht, shareText);
+        ShareContent content = GetContent(Application.persistentDataPath + imgPath, shareText);
         string caption = "分享截图";
 
         // WeChat is only the editor's initial platform. The overrides in content apply to

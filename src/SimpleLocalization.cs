@@ -162,8 +162,8 @@ public class SimpleLocalization : MonoBehaviour
         if (Directory.Exists(path))
         {
             m_textDict = new Dictionary<SystemLanguage, Dictionary<string, string>>();
-            DirectoryInfo direction = new DirectoryInfo(path);
-            FileInfo[] files = direction.GetFiles("*", SearchOption.AllDirectories);
+            DirectoryInfo directory = new DirectoryInfo(path);
+            FileInfo[] files = directory.GetFiles("*", SearchOption.AllDirectories);
             Debug.Log(files.Length);
             for (int i = 0; i < files.Length; i++)
             {

@@ -100,14 +100,14 @@ public class SpecialOffer : MonoBehaviour
 
             // TotalHours keeps remaining days in the hour part, for example 30:5:9. Minutes and
             // seconds are not zero-padded.
-            string timecouontstring = string.Format("{0}:{1}:{2}",(int)ts.TotalHours, ts.Minutes, ts.Seconds);
+            string timeCountString = string.Format("{0}:{1}:{2}",(int)ts.TotalHours, ts.Minutes, ts.Seconds);
             
             foreach(TextMeshProUGUI tmpText in textTimeCount)
             {
                 // Only visible labels are updated, to skip hidden text.
                 if(tmpText.gameObject.activeInHierarchy)
                 {
-                    tmpText.text = timecouontstring;
+                    tmpText.text = timeCountString;
                 }
             }
         }

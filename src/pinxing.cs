@@ -6,8 +6,8 @@ public class pinxing : MonoBehaviour
 
     void OnEnable()
     {
-        int a = PlayerPrefs.GetInt("RATING");
-        if (a == 1)
+        int rating = PlayerPrefs.GetInt("RATING");
+        if (rating == 1)
         {
             Destroy(animTagrt);
         }
@@ -15,9 +15,9 @@ public class pinxing : MonoBehaviour
     public void OnClickButton()
     {
         Destroy(animTagrt);
-        int a = PlayerPrefs.GetInt("RATING");
+        int rating = PlayerPrefs.GetInt("RATING");
         // The 500 coins are paid only while RATING is still 0, so later clicks pay nothing.
-        if (a == 0)
+        if (rating == 0)
         {
             GM.Instance.BuyCoins(500);
         }

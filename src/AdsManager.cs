@@ -9,7 +9,7 @@ public class AdsManager : MonoBehaviour
     public ContinuePanel continuePanel;
     public DoubleCoinsAnim doubleCoinsAnim;
 
-    public void ShowIntertitialAd(string id)
+    public void ShowInterstitialAd(string id)
     {
         if (!GM.Instance.NoAds())
         {

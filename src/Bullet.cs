@@ -58,7 +58,7 @@ public class Bullet : MonoBehaviour
             if (enemy != null)
             {
                 enemy.AddDamage(atk);
-                GM.Instance.PlayHitEnemtClip();
+                GM.Instance.PlayHitEnemyClip();
                 GM.Instance.ballHitEffectPool.Allocate().transform.position = transform.position;
             }
             // Any hit recycles the bullet, even one on a collider without an Enemy.

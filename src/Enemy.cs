@@ -55,7 +55,7 @@ public class Enemy : MonoBehaviour
     /// <summary>
     /// GM.enemyPool calls this on each recycle, so a reused enemy comes back plain.
     /// </summary>
-    public static void OnReycled(Enemy enemy)
+    public static void OnRecycled(Enemy enemy)
     {
         GM gm = GM.Instance;
         enemy.invincible = false;

@@ -98,7 +98,7 @@ public class GM : MonoBehaviour
 
     public UnityEvent callByInit;
 
-    private event System.Action recyleAll2Pool;
+    private event System.Action recycleAll2Pool;
 
     public int Score
     {
@@ -223,7 +223,7 @@ public class GM : MonoBehaviour
         audioSourcePool.Play(clip_DestroyEnemy, 0.5f);
     }
 
-    public void PlayHitEnemtClip()
+    public void PlayHitEnemyClip()
     {
         audioSourcePool.Play(clip_hitEnemyClip, 0.25f);
     }
@@ -403,18 +403,18 @@ public class GM : MonoBehaviour
         if (bulletPool != null)
         {
             bulletPool.Release();
-            recyleAll2Pool -= bulletPool.RecycleAll;
+            recycleAll2Pool -= bulletPool.RecycleAll;
 
             ballHitEffectPool.Release();
-            recyleAll2Pool -= ballHitEffectPool.RecycleAll;
+            recycleAll2Pool -= ballHitEffectPool.RecycleAll;
         }
 
         bulletPool = new MonoObjectPool<Bullet>(ballDataList[index].prefab, poolRoot, 30);
-        this.recyleAll2Pool += bulletPool.RecycleAll;
+        this.recycleAll2Pool += bulletPool.RecycleAll;
         playerData.BallID = index;
 
         ballHitEffectPool = new MonoObjectPool<BallHitEffect>(ballDataList[index].hitEffect, poolRoot, 10);
-        this.recyleAll2Pool += ballHitEffectPool.RecycleAll;
+        this.recycleAll2Pool += ballHitEffectPool.RecycleAll;
     }
 
     public void ChangeShooter(int index)
@@ -436,24 +436,24 @@ public class GM : MonoBehaviour
         poolRoot.SetParent(transform, false);
 
         boomEffectPool = new MonoObjectPool<BoomEffect>(boomEffectPrefab, poolRoot, 15);
-        this.recyleAll2Pool += boomEffectPool.RecycleAll;
+        this.recycleAll2Pool += boomEffectPool.RecycleAll;
 
         itemPool = new MonoObjectPool<Item>[itemPrefabs.Length];
         for (int i = 0; i != itemPrefabs.Length; i++)
         {
             itemPool[i] = new MonoObjectPool<Item>(itemPrefabs[i], poolRoot, 1);
-            recyleAll2Pool += itemPool[i].RecycleAll;
+            recycleAll2Pool += itemPool[i].RecycleAll;
         }
 
         coinsPool = new MonoObjectPool<Coins>(coinsPrefab, poolRoot, 8);
-        recyleAll2Pool += coinsPool.RecycleAll;
+        recycleAll2Pool += coinsPool.RecycleAll;
 
         hyperEnergyBurstPool = new MonoObjectPool<HyperEnergyBurst>(hyperEnergyBurstPrefab, poolRoot, 1);
-        this.recyleAll2Pool += hyperEnergyBurstPool.RecycleAll;
+        this.recycleAll2Pool += hyperEnergyBurstPool.RecycleAll;
 
         enemyPool = new MonoObjectPool<Enemy>(enemyPrefab, poolRoot, 20);
-        enemyPool.onRecycleAction += Enemy.OnReycled;
-        recyleAll2Pool += enemyPool.RecycleAll;
+        enemyPool.onRecycleAction += Enemy.OnRecycled;
+        recycleAll2Pool += enemyPool.RecycleAll;
     }
 
     public event System.Action onGameStartListener;
@@ -552,7 +552,7 @@ public class GM : MonoBehaviour
         enemyGroupManager.enabled = false;
 
         transform.localScale = Vector3.one;
-        recyleAll2Pool();
+        recycleAll2Pool();
         playerData.Coins += m_coinsCount.value;
 
         if (m_score.value > playerData.Score)
@@ -577,7 +577,7 @@ public class GM : MonoBehaviour
         if (insCount >= 2)
         {
             insCount = 0;
-            adsManager.ShowIntertitialAd(id);
+            adsManager.ShowInterstitialAd(id);
         }
     }
 

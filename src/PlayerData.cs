@@ -64,10 +64,10 @@ public class PlayerData
         {
             removeAds = value;
             // Stored as 1 or 0, because PlayerPrefs has no bool type.
-            PlayerPrefs.SetInt(k_strRmoveAds, value ? 1 : 0);
+            PlayerPrefs.SetInt(k_strRemoveAds, value ? 1 : 0);
         }
     }
-    const string k_strRmoveAds = "RemoveAds";
+    const string k_strRemoveAds = "RemoveAds";
 
 
     [SerializeField]
@@ -181,7 +181,7 @@ public class PlayerData
 
         bombNum = PlayerPrefs.GetInt(k_strBombNum);
 
-        removeAds = PlayerPrefs.GetInt(k_strRmoveAds) == 1 ? true : false;
+        removeAds = PlayerPrefs.GetInt(k_strRemoveAds) == 1 ? true : false;
         rewardAds = PlayerPrefs.GetInt(k_strRewardAds);
 
         shooterUnlock = new bool[gm.shooterDataList.Length];

@@ -18,9 +18,8 @@ public class AppsFlyerSetup : MonoBehaviour
     /// </summary>
     public void TrackTest()
     {
-        string ren = "Test";
-        Dictionary<string, string> dicty = new Dictionary<string, string>();
-        dicty.Add("a", "b");
-        AppsFlyer.trackRichEvent(ren, dicty);
+        Dictionary<string, string> eventValues = new Dictionary<string, string>();
+        eventValues.Add("a", "b");
+        AppsFlyer.trackRichEvent("Test", eventValues);
     }
 }

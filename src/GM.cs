@@ -474,7 +474,7 @@ public class GM : MonoBehaviour
         newScoreHint.SetActive(false);
 
 
-        bombButton.interactable = playerData.BombNum == 0 ? false : true;
+        bombButton.interactable = playerData.BombNum != 0;
         bombText.text = playerData.BombNum.ToString();
 
         int r = Random.Range(0, itemPrefabs.Length);
@@ -565,7 +565,7 @@ public class GM : MonoBehaviour
         UpdateCoinsText();
 
         if (actionOnEnterStartPanel != null)
-        { actionOnEnterStartPanel(); };
+        { actionOnEnterStartPanel(); }
     }
 
     /// <summary>

@@ -181,7 +181,7 @@ public class PlayerData
 
         bombNum = PlayerPrefs.GetInt(k_strBombNum);
 
-        removeAds = PlayerPrefs.GetInt(k_strRemoveAds) == 1 ? true : false;
+        removeAds = PlayerPrefs.GetInt(k_strRemoveAds) == 1;
         rewardAds = PlayerPrefs.GetInt(k_strRewardAds);
 
         shooterUnlock = new bool[gm.shooterDataList.Length];

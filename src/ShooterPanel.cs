@@ -75,7 +75,6 @@ public class ShooterPanel : MonoBehaviour
                 // full bar at level 4.
                 shooterUIArray[i].slider.value = GM.Instance.shooterDataList[i].fireSpeedInfoArray[GM.Instance.playerData.GetShooterLV(i)].speed / GM.Instance.shooterDataList[i].fireSpeedInfoArray[4].speed;
             }
-            int sI = i;
 
             //  set lv star
             if (shooterUIArray[i].lvImage.Length != 0)
@@ -91,17 +90,17 @@ public class ShooterPanel : MonoBehaviour
             //  set tank upgrade coins
             // At the last level there is no next price. Nulling prices and button makes
             // CheckButtonState skip this slot and never read past the array end.
-            if (GM.Instance.playerData.GetShooterLV(i) + 1 == GM.Instance.shooterDataList[sI].fireSpeedInfoArray.Length)
+            if (GM.Instance.playerData.GetShooterLV(i) + 1 == GM.Instance.shooterDataList[i].fireSpeedInfoArray.Length)
             {
-                if (shooterUIArray[sI].prices != null)
+                if (shooterUIArray[i].prices != null)
                 {
-                    shooterUIArray[sI].prices.text = "MAX";
-                    shooterUIArray[sI].prices = null;
+                    shooterUIArray[i].prices.text = "MAX";
+                    shooterUIArray[i].prices = null;
                 }
-                if (shooterUIArray[sI].button != null)
+                if (shooterUIArray[i].button != null)
                 {
-                    shooterUIArray[sI].button.interactable = false;
-                    shooterUIArray[sI].button = null;
+                    shooterUIArray[i].button.interactable = false;
+                    shooterUIArray[i].button = null;
                 }
             }
             else if (shooterUIArray[i].prices != null)
@@ -127,7 +126,6 @@ public class ShooterPanel : MonoBehaviour
             ballUIArray[i].image.sprite = GM.Instance.ballDataList[i].sprite;
 
             //  set ball ui atk
-            int sI = i;
             // Same width rule as tanks, but with an attack reference of 10: atk 5 gives 175.
             ballUIArray[i].slider.transform.GetComponent<RectTransform>().sizeDelta = new Vector2((GM.Instance.ballDataList[i].atkInfoList[4].atk / 10f) * 350, 34.4f); // (x/350=max/?)
             // Both operands are cast to float so the division is not truncated to 0 or 1.
@@ -140,12 +138,12 @@ public class ShooterPanel : MonoBehaviour
             }
 
             //  set ball upgrade coins
-            if (GM.Instance.playerData.GetBallLv(i) + 1 == GM.Instance.ballDataList[sI].atkInfoList.Length)
+            if (GM.Instance.playerData.GetBallLv(i) + 1 == GM.Instance.ballDataList[i].atkInfoList.Length)
             {
-                ballUIArray[sI].prices.text = "MAX";
-                ballUIArray[sI].button.interactable = false;
-                ballUIArray[sI].button = null;
-                ballUIArray[sI].prices = null;
+                ballUIArray[i].prices.text = "MAX";
+                ballUIArray[i].button.interactable = false;
+                ballUIArray[i].button = null;
+                ballUIArray[i].prices = null;
             }
             else
             {

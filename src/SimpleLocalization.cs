@@ -63,7 +63,7 @@ public class SimpleLocalization : MonoBehaviour
     {
         get
         {
-            return m_language; ;
+            return m_language;
         }
     }
 
@@ -180,7 +180,7 @@ public class SimpleLocalization : MonoBehaviour
                     // subfolders by AllDirectories fail to load and are skipped by the catch.
                     document.Load(path + files[i].Name);
                     Dictionary<string, string> languageDict = null;
-                    string languageKey = (string)files[i].Name.Split('.')[0];
+                    string languageKey = files[i].Name.Split('.')[0];
                     // The file name before the first dot must be a SystemLanguage name, for
                     // example "English.xml". Any other name throws and is skipped.
                     SystemLanguage language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), languageKey);

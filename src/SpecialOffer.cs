@@ -84,7 +84,7 @@ public class SpecialOffer : MonoBehaviour
     {
         // Get the time difference, and if we've passed beyond it, close the offer.
         DateTime now = DateTime.Now;
-        if ((now.Ticks >= m_targetTicks))
+        if (now.Ticks >= m_targetTicks)
         {
             CloseSpecialOffer();
          }

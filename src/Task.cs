@@ -47,7 +47,7 @@ public class Task : MonoBehaviour
     {
         int p = PlayerPrefs.GetInt(gameObject.name);
         // Any stored value other than 1, including a missing key, counts as not yet claimed.
-        bonusGot = PlayerPrefs.GetInt(gameObject.name + "BonusGot") == 1 ? true : false;
+        bonusGot = PlayerPrefs.GetInt(gameObject.name + "BonusGot") == 1;
         taskManager.redDot++;
         UpdateProgress(p);
         taskManager.CheckRed();
@@ -72,7 +72,7 @@ public class Task : MonoBehaviour
     public virtual void GetBonus()
     {
         bonusGot = true;
-        PlayerPrefs.SetInt(gameObject.name + "BonusGot", bonusGot == true ? 1 : 0);
+        PlayerPrefs.SetInt(gameObject.name + "BonusGot", bonusGot ? 1 : 0);
         bonus.Invoke();
         taskManager.OnGetBonus();
         bonusButton.interactable = false;
